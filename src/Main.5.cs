@@ -1269,6 +1269,56 @@ namespace KTOI
         {
             exportprofile(); 
         }
+        private void Btnrecsave_Click(object sender, EventArgs e)
+        {
+            saverecordedaction();
+        }
+        private void Btnrecdelete_Click(object sender, EventArgs e)
+        {
+            deleterecdata();
+        }
+        private void CBrecname_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (CBrecname.SelectedIndex != -1)
+                showrecordedact();
+        }
+        private void TBrecstart_ValueChanged(object sender, EventArgs e)
+        {
+            setrecordepointsstart();
+        }
+        private void TBrecend_ValueChanged(object sender, EventArgs e)
+        {
+            setrecordepointsend();
+        }
+        /// <summary>
+        /// The one-second countdown of getplayersize and getfixposvalues; their sampling starts
+        /// when onesectimercnt reaches 0.
+        /// </summary>
+        private void Timergen_Tick(object sender, EventArgs e)
+        {
+            if (onesectimercnt > 0)
+            {
+                onesectimercnt--;
+                if (onesectimercnt > 0)
+                    labels.Text = onesecmsg + Convert.ToString(onesectimercnt);
+            }
+        }
+        private void Timerrec_Tick(object sender, EventArgs e)
+        {
+            stopsimulation();
+        }
+        private void Timerfps_Tick(object sender, EventArgs e)
+        {
+            Labfps.Text = Convert.ToString(framepersec);
+            framepersec = 0;
+        }
+        private void CBmousemode_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            setmouseprpt();
+        }
+        private void CBtest_CheckedChanged(object sender, EventArgs e)
+        {
+        }
 
     }
 }

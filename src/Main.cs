@@ -15,6 +15,11 @@ namespace KTOI
         /// it needs a rebuild of those places.
         /// </summary>
         const int minrecpoints = 5;
+        // SendInput flags: mouse move, absolute coordinates, key up, scan code.
+        const uint MouseeventfMove = 0x0001;
+        const uint MouseeventfAbsolute = 0x8000;
+        const uint KeyeventfKeyup = 0x0002;
+        const uint KeyeventfScancode = 0x0008;
 
         private IContainer components;
         private TabControl TBCmain;

@@ -102,8 +102,8 @@ namespace KTOI
         private void resetallcontrols()
         {
             int i;
-            CBmode.SelectedItem = 0;
-            CBmousehandsel.SelectedItem = 0;
+            CBmode.SelectedIndex = 0;
+            CBmousehandsel.SelectedIndex = 0;
             CBtrackmode.SelectedIndex = 0;
             CBusma.Checked = false;
             labwinname.Text = "";
