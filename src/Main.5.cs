@@ -571,6 +571,9 @@ namespace KTOI
         }
         private void CBactions_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // Mono raises this with -1 when the selected action is removed (deleterecdata).
+            if (CBactions.SelectedIndex == -1)
+                return;
             saveactionkey();
             showkeya();
         }

@@ -42,33 +42,60 @@ namespace KTOI.Tests
             Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\KTOI", false);
             // A profile as a saved file holds it: Normal mode, mouse mode 2, the areas left out.
             File.WriteAllLines(Path.Combine(DataDir, "KTOIprofiles.dat"), new[] { "KTOIPROFILEV1.1",
-                "[" + SeedName + Sep + "Normal mode" + Sep + "None" + Sep + "5" + Sep + "False" + Sep + Sep + Sep + Sep + "Default"
+                "[" + SeedName + Sep + "Normal mode" + Sep + "None" + Sep + "5" + Sep + "False" + Sep + "Area 1 (Left hand)" + Sep
+                + "Area 1 (Left hand)" + Sep + Sep + "Default"
                 + string.Concat(Enumerable.Repeat(Sep, 53)) + "Mode 2" + Sep + "7" + Sep + "]" });
             Start();
         }
 
         public Main Form { get { return Program.mainfrm; } }
 
+        private volatile bool again;
+        private KinectSensor sensor;
+
+        // One UI thread for every start, as Mono's WindowsFormsSynchronizationContext stays bound
+        // to the thread that first used it.
         private void Start()
         {
-            Program.mainfrm = null;
-            ui = new Thread(() => typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+            ui = new Thread(() =>
+            {
+                do
+                {
+                    again = false;
+                    typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                    if (again)
+                        Forget();
+                } while (again);
+            });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            WaitFor(() => Form != null && Form.IsHandleCreated && Ui(() => Form.Visible && Appdata.appstate == 2), 30000);
+            WaitUntilStarted(null);
         }
 
-        /// <summary>Closes the program and starts it again, with the statics a new process would have.</summary>
-        public void Restart()
+        private void WaitUntilStarted(Main before)
         {
-            Ui(() => Form.Close());
-            ui.Join();
+            WaitFor(() => Form != before && Form != null && Form.IsHandleCreated && Ui(() => Form.Visible && Appdata.appstate == 2), 30000);
+        }
+
+        /// <summary>What a new process would not have: the loaded lists and the old window's frame handler.</summary>
+        private void Forget()
+        {
+            again = true;
             profilemgr.profiles.Clear();
             Recactfile.recdata.Clear();
             Recactfile.recdatainfo.Clear();
-            typeof(KinectSensor).GetField("SkeletonFrameReady", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(KinectSensor.KinectSensors[0], null);
-            Start();
+            if (sensor != null)
+                typeof(KinectSensor).GetField("SkeletonFrameReady", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sensor, null);
+        }
+
+        /// <summary>Closes the program and starts it again.</summary>
+        public void Restart()
+        {
+            Main before = Form;
+            sensor = Field<KinectSensor>(Form, "sensor");
+            again = true;
+            Ui(() => Form.Close());
+            WaitUntilStarted(before);
         }
 
         public void Dispose()
@@ -110,8 +137,10 @@ namespace KTOI.Tests
         public static T Field<T>(object owner, string name)
         {
             Type t = owner as Type ?? owner.GetType();
-            return (T)t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-                .GetValue(owner is Type ? null : owner);
+            FieldInfo f;
+            while ((f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)) == null)
+                t = t.BaseType;
+            return (T)f.GetValue(owner is Type ? null : owner);
         }
 
         public T C<T>(string name)
@@ -139,13 +168,13 @@ namespace KTOI.Tests
             get { return Ui(() => C<Label>("labels").Text); }
         }
 
-        /// <summary>Waits for a message box, answers it with its first button and gives its text.</summary>
+        /// <summary>Waits for a message box, answers it with OK or Yes and gives its text.</summary>
         public string Answer()
         {
             Form box = null;
             WaitFor(() => (box = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"))) != null);
             string text = Field<string>(box, "msgbox_text");
-            Ui(() => Field<Button[]>(box, "buttons")[0].PerformClick());
+            Ui(() => Field<Button[]>(box, "buttons").First(b => b != null && (b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Yes")).PerformClick());
             WaitFor(() => Ui(() => !Application.OpenForms.Cast<Form>().Contains(box)));
             return text;
         }
