@@ -266,7 +266,7 @@ namespace KTOI
         // very slow as well
         public static string removestring(string data, int dataid, int nofstr)
         {
-            int i, indx1, indx2, indx3;
+            int i, indx1, indx3;
             string curdata;
             curdata = data;
 
@@ -303,15 +303,9 @@ namespace KTOI
             {
                 return "";
             }
-            
-            indx2 = curdata.IndexOf("\\];[", indx1);
 
-            if (indx2 < 1)
-            {
-                indx2 = curdata.Length - 1;
-            }
-
-            return curdata.Substring(0, indx3) + curdata.Substring(indx2, data.Length - indx2);
+            // The kept tail starts at the first field after the removed ones.
+            return curdata.Substring(0, indx3) + curdata.Substring(indx1 + 1);
 
         }
 

@@ -65,7 +65,7 @@ namespace Microsoft.Kinect
         public Joint this[JointType jointType]
         {
             get { return joints[(int)jointType]; }
-            internal set { joints[(int)jointType] = value; }
+            set { joints[(int)jointType] = value; }
         }
     }
 
@@ -83,8 +83,8 @@ namespace Microsoft.Kinect
         }
 
         public JointCollection Joints { get; private set; }
-        public SkeletonTrackingState TrackingState { get; internal set; }
-        public int TrackingId { get; internal set; }
+        public SkeletonTrackingState TrackingState { get; set; }
+        public int TrackingId { get; set; }
     }
 
     public class SkeletonFrame : IDisposable

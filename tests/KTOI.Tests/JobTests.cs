@@ -223,16 +223,28 @@ namespace KTOI.Tests
             });
             File.WriteAllLines(app.Frames, new[] { HandAway });
             app.Click("Btnstartstop");
-            app.Ui(() => app.Form.WindowState = FormWindowState.Normal);
-            var button = app.Ui(() => app.C<Button>("Btnstartstop").RectangleToScreen(app.C<Button>("Btnstartstop").ClientRectangle));
+            // Start minimizes the window when it is in front; bring it back as a user would.
+            Activate("--name ^KTOI$");
+            System.Drawing.Rectangle button = default(System.Drawing.Rectangle);
+            App.WaitFor(() => app.Ui(() => app.Form.WindowState == FormWindowState.Normal
+                && app.Form.Bounds.Contains(button = app.C<Button>("Btnstartstop").RectangleToScreen(app.C<Button>("Btnstartstop").ClientRectangle))));
             var centre = new System.Drawing.Point(button.X + button.Width / 2, button.Y + button.Height / 2);
-            app.Ui(() => Cursor.Position = new System.Drawing.Point(button.X + 3, button.Y + 3));
-            App.WaitFor(() => Program.frmctrltr.mouseisinctrl);
-            Assert.Equal(centre, new System.Drawing.Point(Program.frmctrltr.curpx, Program.frmctrltr.curpy));
             var label = app.Ui(() => app.C<Label>("labels").RectangleToScreen(app.C<Label>("labels").ClientRectangle));
-            app.Ui(() => Cursor.Position = new System.Drawing.Point(label.X + 3, label.Y + 3));
-            App.WaitFor(() => !Program.frmctrltr.mouseisinctrl);
-            app.Click("Btnstartstop");
+            try
+            {
+                app.Ui(() => Cursor.Position = new System.Drawing.Point(label.X + 3, label.Y + 3));
+                Thread.Sleep(300);
+                Assert.False(Program.frmctrltr.mouseisinctrl);
+                app.Ui(() => Cursor.Position = new System.Drawing.Point(button.X + 3, button.Y + 3));
+                App.WaitFor(() => Program.frmctrltr.mouseisinctrl);
+                Assert.Equal(centre, new System.Drawing.Point(Program.frmctrltr.curpx, Program.frmctrltr.curpy));
+                app.Ui(() => Cursor.Position = new System.Drawing.Point(label.X + 3, label.Y + 3));
+                App.WaitFor(() => !Program.frmctrltr.mouseisinctrl);
+            }
+            finally
+            {
+                app.Click("Btnstartstop");
+            }
         }
 
         [Fact]
