@@ -57,7 +57,7 @@ namespace Microsoft.Kinect
 
     public class KinectSensor
     {
-        public const string FramesVariable = "KINECT_STUB_FRAMES";
+        private const string FramesVariable = "KINECT_STUB_FRAMES";
         private const int FrameInterval = 33;
         private static readonly KinectSensor only = new KinectSensor();
 
