@@ -217,12 +217,12 @@ namespace KTOI.Tests
         /// Writes the frames, presses Start, waits until the sensor has played every frame and
         /// presses Stop.
         /// </summary>
-        public void Run(IEnumerable<string> lines, int extraMs = 300)
+        public void Run(IEnumerable<string> lines, int extraMs = 500)
         {
             string[] frames = lines.ToArray();
             File.WriteAllLines(Frames, frames);
             Click("Btnstartstop");
-            Thread.Sleep(frames.Length * 40 + extraMs);
+            Thread.Sleep(frames.Length * 45 + extraMs);
             Click("Btnstartstop");
         }
 

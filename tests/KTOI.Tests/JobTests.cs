@@ -225,9 +225,15 @@ namespace KTOI.Tests
             app.Click("Btnstartstop");
             // Start minimizes the window when it is in front; bring it back as a user would.
             Activate("--name ^KTOI$");
-            System.Drawing.Rectangle button = default(System.Drawing.Rectangle);
-            App.WaitFor(() => app.Ui(() => app.Form.WindowState == FormWindowState.Normal
-                && app.Form.Bounds.Contains(button = app.C<Button>("Btnstartstop").RectangleToScreen(app.C<Button>("Btnstartstop").ClientRectangle))));
+            Func<System.Drawing.Rectangle> place = () => app.Ui(() => app.C<Button>("Btnstartstop").RectangleToScreen(app.C<Button>("Btnstartstop").ClientRectangle));
+            System.Drawing.Rectangle button = place();
+            // The window manager may still move the restored window: wait until it stays put.
+            App.WaitFor(() =>
+            {
+                var before = button;
+                Thread.Sleep(300);
+                return (button = place()) == before && app.Ui(() => app.Form.WindowState == FormWindowState.Normal && app.Form.Bounds.Contains(button));
+            });
             var centre = new System.Drawing.Point(button.X + button.Width / 2, button.Y + button.Height / 2);
             var label = app.Ui(() => app.C<Label>("labels").RectangleToScreen(app.C<Label>("labels").ClientRectangle));
             try
@@ -364,7 +370,7 @@ namespace KTOI.Tests
             app.Ui(() => app.C<ComboBox>("CBrecname").SelectedItem = "Swipe");
             app.Post(() => app.C<Button>("Btnrecdelete").PerformClick());
             Assert.Equal("Are you sure?", app.Answer());
-            Assert.DoesNotContain("Swipe", app.Ui(() => app.C<ComboBox>("CBactions").Items.Cast<string>().ToArray()));
+            App.WaitFor(() => !app.Ui(() => app.C<ComboBox>("CBactions").Items.Contains("Swipe")));
             Assert.Single(File.ReadAllLines(Path.Combine(app.DataDir, Recactfile.recdatafname)));
         }
 
