@@ -348,8 +348,7 @@ namespace KTOI.Tests
             // Timerrec ends the recording after 10 s.
             App.WaitFor(() => app.Ui(() => app.C<Button>("Btnstartstop").Text) == "Start", 15000);
             Assert.NotNull(app.Ui(() => app.C<PictureBox>("PBrecordxy").Image));
-            Assert.Equal(20, app.Form.GetType().GetField("recpoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .GetValue(app.Form) is System.Collections.ICollection c ? c.Count : 0);
+            Assert.Equal(20, App.Field<System.Collections.Generic.List<Microsoft.Kinect.SkeletonPoint>>(app.Form, "recpoints").Count);
 
             app.Post(() => app.C<Button>("Btnrecsave").PerformClick());
             Assert.Equal("Please type a name", app.Answer());

@@ -235,7 +235,7 @@ namespace KTOI.Tests
         [Fact]
         public void A_recorded_gesture_follows_its_path_within_the_window_from_a_new_start_point()
         {
-            var recactinfo = (List<Recactinfo>)typeof(Main).GetField("recactinfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Form);
+            var recactinfo = App.Field<List<Recactinfo>>(app.Form, "recactinfo");
             var kept = recactinfo.ToList();
             int start = App.Field<int>(app.Form, "recactstartid");
             Area area = Appdata.areas[start];
