@@ -1112,11 +1112,12 @@ namespace KTOI
                                 event1[0].ki.dwFlags = 0;
                                 event1[0].ki.wVk = (ushort)Appdata.actkia[cliktimerid[i]].code;
 
-                                // keystatus 1 releases the key and then its modifiers and removes
-                                // the entry. keystatus 2 presses the modifiers first, then the
-                                // key, and keeps the entry, so it repeats on every later tick.
-                                // Other values only remove the entry.
-                                if (Appdata.actkia[cliktimerid[i]].keystatus == 1)
+                                // A Click releases the key and then its modifiers and removes the
+                                // entry, even when its gesture has already ended. keystatus 2
+                                // presses the modifiers first, then the key, and keeps the entry,
+                                // so it repeats on every later tick. Other values only remove the
+                                // entry.
+                                if (Appdata.actkia[cliktimerid[i]].type == 0)
                                 {
                                     event1[0].ki.dwFlags = KeyeventfKeyup;
                                     windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));

@@ -140,6 +140,7 @@ namespace KTOI
             saveactkey = false;
             savearea = false;
             CBactions.SelectedIndex = 0;
+            saveactkey = true;
             CBareaname.SelectedIndex = 0;
             showkeya();
             setareacontrols();
@@ -322,6 +323,9 @@ namespace KTOI
             {
                 CBactions.SelectedIndex = 0;
             }
+            // The flag is armed again here, since no change event is raised when the index
+            // stays the same.
+            saveactkey = true;
             savearea = false;
             try
             {

@@ -260,6 +260,8 @@ namespace KTOI.Tests
             app.Ui(() =>
             {
                 app.C<ComboBox>("CBmode").SelectedItem = "Normal mode";
+                // A new profile shows Area 1, and its key is kept on leaving it.
+                app.C<ComboBox>("CBkeya").SelectedItem = "F2";
                 app.C<ComboBox>("CBactions").SelectedItem = Area6;
                 app.C<ComboBox>("CBkeya").SelectedItem = "F1";
                 app.C<CheckBox>("CBshifta").Checked = true;
@@ -273,7 +275,7 @@ namespace KTOI.Tests
             app.Ui(() => app.C<ComboBox>("CBactions").SelectedItem = Area6);
             Assert.Equal(new object[] { 0x70, true, 1, "F1", true, "Press" }, app.Ui(() => new object[] { Appdata.actkia[5].code, Appdata.actkia[5].shift,
                 Appdata.actkia[5].type, app.C<ComboBox>("CBkeya").Text, app.C<CheckBox>("CBshifta").Checked, app.C<ComboBox>("CBtype").Text }));
-            Assert.Equal(new object[] { -103, "/bin/true" }, new object[] { Appdata.actkia[6].code, Appdata.actkia[6].param });
+            Assert.Equal(new object[] { 0x71, -103, "/bin/true" }, new object[] { Appdata.actkia[0].code, Appdata.actkia[6].code, Appdata.actkia[6].param });
 
             app.Ui(() =>
             {
@@ -363,7 +365,9 @@ namespace KTOI.Tests
             app.Tab("TBactions");
             Bind("Swipe", "s");
             app.Run(App.Repeat(swipe[0], 20).Concat(swipe).Concat(App.Repeat(swipe.Last(), 10)));
-            Assert.Contains("key vk=0x53 scan=0 flags=0x0", app.LogLines());
+            // A Click ends with its key-up, though the gesture lasts one frame.
+            App.WaitFor(() => app.LogLines().Contains("key vk=0x53 scan=0 flags=0x2"));
+            Assert.Equal("key vk=0x53 scan=0 flags=0x0", app.LogLines().First(l => l.Contains("0x53")));
 
             app.Tab("TBrecord");
             app.Ui(() => app.C<ComboBox>("CBrecname").SelectedItem = "Swipe");
