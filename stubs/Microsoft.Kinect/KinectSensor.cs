@@ -43,11 +43,9 @@ namespace Microsoft.Kinect
     {
         public bool EnableTrackingInNearRange { get; set; }
         public SkeletonTrackingMode TrackingMode { get; set; }
-        private TransformSmoothParameters smoothing;
 
         public void Enable(TransformSmoothParameters smoothParameters)
         {
-            smoothing = smoothParameters;
         }
 
         public void Enable()
