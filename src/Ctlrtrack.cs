@@ -100,6 +100,8 @@ namespace KTOI
                     if (!targetedControl.Equals(lastae))
                     {
                         lastae = targetedControl;
+                        // A point stored for the element before is not this element's point.
+                        cursurnewpos = false;
 
                         int ctlWidth = (int)targetedControl.Current.BoundingRectangle.Width;
                         int ctlHeight = (int)targetedControl.Current.BoundingRectangle.Height;
@@ -110,8 +112,8 @@ namespace KTOI
                         {
                             try
                             {
-                                // GetClickablePoint can throw for some elements; then both flags
-                                // stay unchanged and lastae still marks the element as seen.
+                                // GetClickablePoint can throw for some elements; then no new point
+                                // is stored and lastae still marks the element as seen.
                                 curpx = (int)targetedControl.GetClickablePoint().X;
                                 curpy = (int)targetedControl.GetClickablePoint().Y;
 

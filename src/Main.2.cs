@@ -180,7 +180,8 @@ namespace KTOI
         /// </summary>
         private void deleterecdata()
         {
-            if (CBrecname.Items.Count > 0)
+            // Typed text selects no gesture, and then there is nothing to delete.
+            if (CBrecname.SelectedIndex >= 0)
             {
                 if (MessageBox.Show("Are you sure?", "KTOI", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
@@ -670,7 +671,10 @@ namespace KTOI
             pri.Width = 3;
 
             gryz.DrawLine(pri, zoff - recpoints[pointid - 1].Z * 100, yoff - recpoints[pointid - 1].Y * 100, zoff - recpoints[pointid].Z * 100, yoff - recpoints[pointid].Y * 100);
-
+            pgr.Dispose();
+            pri.Dispose();
+            grxy.Dispose();
+            gryz.Dispose();
 
         }
         /// <summary>

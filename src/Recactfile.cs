@@ -151,7 +151,7 @@ namespace KTOI
                     }
                 }
                 double readver = Convert.ToDouble(loaded[0].Substring(12, 3), CultureInfo.InvariantCulture);
-                if (version < lastversion)
+                if (readver < lastversion)
                 {
                     converttolastversion(datasinfo, datas, readver);
                 }

@@ -14,11 +14,14 @@ namespace KTOI
         {
             // WMI query on Win32_Process; the first matching row wins and an unknown pid gives an
             // empty string.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher
-             ("SELECT CommandLine FROM Win32_Process WHERE ProcessId = " + pid);
-            foreach (ManagementObject obj in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher
+             ("SELECT CommandLine FROM Win32_Process WHERE ProcessId = " + pid))
+            using (ManagementObjectCollection found = searcher.Get())
             {
-                return System.Convert.ToString(obj["CommandLine"]);
+                foreach (ManagementObject obj in found)
+                {
+                    return System.Convert.ToString(obj["CommandLine"]);
+                }
             }
             return "";
         }

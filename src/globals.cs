@@ -1019,7 +1019,8 @@ namespace KTOI
 
     /// <summary>
     /// Tagged union for SendInput. mi, ki and hi share the same bytes, so only the member matching
-    /// type is meaningful.
+    /// type is meaningful. In a 64-bit process the union follows type at offset 8, the alignment of
+    /// its IntPtr fields.
     /// </summary>
     [StructLayout(LayoutKind.Explicit)]
     public struct INPUT
@@ -1029,11 +1030,11 @@ namespace KTOI
         /// </summary>
         [FieldOffset(0)]
         public int type;
-        [FieldOffset(4)]
+        [FieldOffset(8)]
         public MOUSEINPUT mi;
-        [FieldOffset(4)]
+        [FieldOffset(8)]
         public KEYBDINPUT ki;
-        [FieldOffset(4)]
+        [FieldOffset(8)]
         public HARDWAREINPUT hi;
     }
     #endregion

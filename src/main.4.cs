@@ -153,8 +153,9 @@ namespace KTOI
             for (i = 0; i < Appdata.areas.Count(); i++)
             {
                 // If one value fails to parse, the whole area falls back to defaults. The catch
-                // still advances btn by 8 in total, so the next area is read from the right offset
-                // whichever field failed.
+                // starts again from the area's first field and advances btn by 8, so the next area
+                // is read from the right offset whichever field failed.
+                int start = btn;
                 try
                 {
                     Appdata.areas[i].p.X = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
@@ -193,6 +194,7 @@ namespace KTOI
                 }
                 catch
                 {
+                    btn = start;
                     Appdata.areas[i].p.X = 0.0f;
                     btn++;
                     Appdata.areas[i].p.Y = 0.0f; ;
@@ -212,6 +214,7 @@ namespace KTOI
                     btn++;
                 }
                 // Key binding for area i, 7 fields. The catch keeps the same stride as the try.
+                start = btn;
                 try {
                     Appdata.actkia[i].code = Convert.ToInt32(gclass.sepratestring(data, btn));
                     btn++;
@@ -232,6 +235,7 @@ namespace KTOI
                 }
                 catch
                 {
+                    btn = start;
                     Appdata.actkia[i].code = 0;
                     btn++;
                     Appdata.actkia[i].shift = false;
@@ -654,8 +658,9 @@ namespace KTOI
                     windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                 }
                 // Switches the same INPUT to mouse type. 0x0001 (MOUSEEVENTF_MOVE) with dx and dy
-                // at 0 goes with each button flag.
+                // at 0 goes with each button flag; dx is cleared of the modifier's wVk.
                 input[0].type = 0;
+                input[0].mi.dx = 0;
                 switch (keycode)
                 {
                     case -1:
@@ -694,10 +699,12 @@ namespace KTOI
                         input[0].mi.dwFlags = 0x0001 | 0x0040;
                         break;
                 }
-                windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
-                // Switches back to the keyboard type to release the modifiers. ki.dwFlags is still
-                // 0 here, so these are sent as key-down events.
+                // The wheel has no button to release; its steps go out with the press above.
+                if (keycode != -4)
+                    windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
+                // Switches back to the keyboard type to release the modifiers as key-up events.
                 input[0].type = 1;
+                input[0].ki.dwFlags = 0x0002;
                 if (shif)
                 {
                     input[0].ki.wVk = 0x10;

@@ -158,7 +158,9 @@ namespace KTOI
 
             int i;
 
-            if (loaded.Length > 0)
+            // A first line shorter than the header, or one with no version in it, is no profile
+            // file, and nothing is read from it.
+            if (loaded.Length > 0 && loaded[0].Length >= profilefieheader.Length)
             {
                 if (loaded[0].Substring(0, 11) == profilefieheader.Substring(0, 11))
                 {
@@ -167,8 +169,10 @@ namespace KTOI
                         prfs.Add(loaded[i]);
                     }
                 }
-                double readver=Convert.ToDouble(loaded[0].Substring(12, 3), CultureInfo.InvariantCulture);
-                if (version < lastversion)
+                double readver;
+                if (!Double.TryParse(loaded[0].Substring(12, 3), NumberStyles.Float, CultureInfo.InvariantCulture, out readver))
+                    prfs.Clear();
+                else if (readver < lastversion)
                 {
                     converttolastversion(prfs, readver);
                 }

@@ -50,32 +50,41 @@ static void movepointer(int32_t dx, int32_t dy, uint32_t flags)
     XFlush(d);
 }
 
+/* Windows' INPUT record: the union follows the type at the alignment of its pointer field. */
+typedef struct {
+    int32_t dx, dy;
+    uint32_t mouseData, dwFlags, time;
+    uintptr_t dwExtraInfo;
+} MOUSEINPUT;
+
+typedef struct {
+    uint16_t wVk, wScan;
+    uint32_t dwFlags, time;
+    uintptr_t dwExtraInfo;
+} KEYBDINPUT;
+
+typedef struct {
+    uint32_t type;
+    union {
+        MOUSEINPUT mi;
+        KEYBDINPUT ki;
+    } u;
+} INPUT;
+
 unsigned int SendInput(unsigned int count, const unsigned char *inputs, int size)
 {
     FILE *log = openlog();
     for (unsigned int i = 0; i < count; i++) {
-        const unsigned char *rec = inputs + (size_t)i * size;
-        int32_t type;
-        memcpy(&type, rec, 4);
-        if (type == 0) {
-            int32_t dx, dy;
-            uint32_t data, flags;
-            memcpy(&dx, rec + 4, 4);
-            memcpy(&dy, rec + 8, 4);
-            memcpy(&data, rec + 12, 4);
-            memcpy(&flags, rec + 16, 4);
+        INPUT in;
+        memcpy(&in, inputs + (size_t)i * size, sizeof in);
+        if (in.type == 0) {
             if (log)
-                fprintf(log, "mouse dx=%d dy=%d data=%d flags=0x%x\n", dx, dy, (int32_t)data, flags);
-            if (flags & 0x0001)
-                movepointer(dx, dy, flags);
-        } else if (type == 1) {
-            uint16_t vk, scan;
-            uint32_t flags;
-            memcpy(&vk, rec + 4, 2);
-            memcpy(&scan, rec + 6, 2);
-            memcpy(&flags, rec + 8, 4);
+                fprintf(log, "mouse dx=%d dy=%d data=%d flags=0x%x\n", in.u.mi.dx, in.u.mi.dy, (int32_t)in.u.mi.mouseData, in.u.mi.dwFlags);
+            if (in.u.mi.dwFlags & 0x0001)
+                movepointer(in.u.mi.dx, in.u.mi.dy, in.u.mi.dwFlags);
+        } else if (in.type == 1) {
             if (log)
-                fprintf(log, "key vk=0x%x scan=%u flags=0x%x\n", vk, scan, flags);
+                fprintf(log, "key vk=0x%x scan=%u flags=0x%x\n", in.u.ki.wVk, in.u.ki.wScan, in.u.ki.dwFlags);
         }
     }
     closelog(log);

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -251,6 +252,15 @@ namespace KTOI.Tests
             {
                 app.Click("Btnstartstop");
             }
+            // Straight from one button onto another between two ticks: the second is snapped to too.
+            MethodInfo track = typeof(Ctlrtrack).GetMethod("trackcontrols", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (string name in new[] { "Btnstartstop", "Btnnewprf" })
+            {
+                button = app.Ui(() => app.C<Button>(name).RectangleToScreen(app.C<Button>(name).ClientRectangle));
+                app.Ui(() => Cursor.Position = new System.Drawing.Point(button.X + 3, button.Y + 3));
+                app.Ui(() => track.Invoke(Program.frmctrltr, null));
+            }
+            Assert.Equal(new System.Drawing.Point(button.X + button.Width / 2, button.Y + button.Height / 2), new System.Drawing.Point(Program.frmctrltr.curpx, Program.frmctrltr.curpy));
         }
 
         [Fact]
@@ -370,6 +380,13 @@ namespace KTOI.Tests
             Assert.Equal("key vk=0x53 scan=0 flags=0x0", app.LogLines().First(l => l.Contains("0x53")));
 
             app.Tab("TBrecord");
+            // Typed text selects no gesture: Delete asks nothing and deletes nothing.
+            Activate("--name ^KTOI$");
+            App.WaitFor(() => app.Ui(() => app.Form.ContainsFocus && app.C<ComboBox>("CBrecname").Focus()));
+            Process.Start("xdotool", "key End BackSpace").WaitForExit();
+            App.WaitFor(() => app.Ui(() => app.C<ComboBox>("CBrecname").SelectedIndex) == -1);
+            app.Post(() => app.C<Button>("Btnrecdelete").PerformClick());
+            Assert.False(app.Ui(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
             app.Ui(() => app.C<ComboBox>("CBrecname").SelectedItem = "Swipe");
             app.Post(() => app.C<Button>("Btnrecdelete").PerformClick());
             Assert.Equal("Are you sure?", app.Answer());
@@ -391,6 +408,7 @@ namespace KTOI.Tests
             Assert.Equal("6", Microsoft.Win32.Registry.GetValue(Appdata.appregpath, "NoTToWaveHand", null));
             app.Click("Btnredef");
             Assert.Equal("4", Appdata.regval[6]);
+            Assert.Equal(4, Appdata.nottowavehand);
         }
 
         [Fact]

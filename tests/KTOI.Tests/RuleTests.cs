@@ -20,6 +20,7 @@ namespace KTOI.Tests
         public RuleTests(App app)
         {
             this.app = app;
+            File.Delete(app.Log);
         }
 
         /// <summary>The standing person of App.Person as a skeleton, with the given joints moved.</summary>
@@ -91,6 +92,10 @@ namespace KTOI.Tests
                 string other = Path.Combine(Appdata.appdatapath, "other.dat");
                 var read = new List<string>();
                 File.WriteAllLines(other, new[] { "NOTAPROFILEV1.1", "[three]" });
+                Assert.Equal(0, profilemgr.loadprofilefromfile(other, read));
+                File.WriteAllLines(other, new[] { "KTOI", "[short]" });
+                Assert.Equal(0, profilemgr.loadprofilefromfile(other, read));
+                File.WriteAllLines(other, new[] { "Some other text file", "[text]" });
                 Assert.Equal(0, profilemgr.loadprofilefromfile(other, read));
                 File.WriteAllLines(other, new[] { "KTOIPROFILEV1.0", "[old]" });
                 Assert.Equal(0, profilemgr.loadprofilefromfile(other, read));
@@ -215,7 +220,7 @@ namespace KTOI.Tests
         }
 
         [Fact]
-        public void The_mouse_wheel_counts_steps_from_a_reference_that_moves_with_each_step()
+        public void The_mouse_wheel_counts_steps_from_a_reference_that_moves_with_each_step_and_mouse_input_with_shift_ends_with_its_key_up()
         {
             int id = Array.IndexOf(Appdata.areanames, "Area 6 (Right hand)");
             typeof(Main).GetField("activeareatoproc", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app.Form, id);
@@ -230,6 +235,43 @@ namespace KTOI.Tests
             Assert.Equal(new[] { 0, 2, 0, 1, -3 }, new[] { wheel(1, 0f), wheel(2, 0.12f), wheel(2, 0.14f), wheel(2, 0.18f), wheel(2, 0.02f) });
             Appdata.actkia[id].paramint = (int)Appreg.wdir.wrdown;
             Assert.Equal(new[] { 0, 3 }, new[] { wheel(1, 0.2f), wheel(2, 0.04f) });
+
+            // A click, then a step of two, each with SHIFT: one event each, then SHIFT's key-up.
+            Appdata.actkia[id].paramint = (int)Appreg.wdir.wlup;
+            wheel(1, 0f);
+            Appdata.actkia[id].status = 2;
+            skelactive.SetValue(app.Form, Hand(0, 0.12f));
+            app.Call("sendmousemsg", -1, true, false, false, 1);
+            app.Call("sendmousemsg", -4, true, false, false, 1);
+            string down = "key vk=0x10 scan=0 flags=0x0", up = "key vk=0x10 scan=0 flags=0x2";
+            Assert.Equal(new[] { down, "mouse dx=0 dy=0 data=0 flags=0x3", "mouse dx=0 dy=0 data=0 flags=0x5", up,
+                down, "mouse dx=0 dy=0 data=240 flags=0x801", up }, app.LogLines());
+        }
+
+        [Fact]
+        public void A_profile_field_that_fails_resets_its_area_or_key_and_the_next_area_reads_its_own_fields()
+        {
+            Area[] areas = Appdata.areas;
+            keyinfo[] keys = Appdata.actkia;
+            Appdata.areas = (Area[])areas.Clone();
+            Appdata.actkia = (keyinfo[])keys.Clone();
+            try
+            {
+                // Area 1 fails at its Y size and its key at ALT; Area 2 and its key are whole.
+                app.Call("loadactareadata", "[" + string.Concat(Enumerable.Repeat(S, 63)) + string.Join(S,
+                    "0.1", "0.2", "0.3", "0.4", "x", "0.6", "2", "True", "65", "True", "x", "False", "0", "1", "p",
+                    "0.5", "0", "0", "0.3", "0.3", "0.3", "3", "True", "66", "False", "False", "True", "0", "1", "q") + "]");
+                Assert.Equal(new object[] { 0f, 0.1f, false, 0, false },
+                    new object[] { Appdata.areas[0].p.X, Appdata.areas[0].sy, Appdata.areas[0].active, Appdata.actkia[0].code, Appdata.actkia[0].shift });
+                Assert.Equal(new object[] { 0.5f, 0.3f, JointType.HipCenter, true, true, 66, true, 1, "q" },
+                    new object[] { Appdata.areas[1].p.X, Appdata.areas[1].sz, Appdata.areas[1].jtype, Appdata.areas[1].relatefix, Appdata.areas[1].active,
+                        Appdata.actkia[1].code, Appdata.actkia[1].ctrl, Appdata.actkia[1].type, Appdata.actkia[1].param });
+            }
+            finally
+            {
+                Appdata.areas = areas;
+                Appdata.actkia = keys;
+            }
         }
 
         [Fact]
