@@ -351,7 +351,7 @@ namespace KTOI
             string info, sep;
             string value;
             int i;
-            sep = "\\];[";
+            sep = Appdata.strseprator;
             // Profile record layout: fields joined by "\];[" and wrapped in "[...]". Field 0 is
             // the profile name, 1 mode, 2 mouse hand, 3 sensitivity, 4 CBusma, 5 selected action,
             // 6 selected area, 8 track mode, 9 window name, 10 exe path, 11 and 12 checkboxes, 16

@@ -41,7 +41,7 @@ namespace KTOI
         /// </summary>
         private static void addtoallprofiles(int index)
         {
-            const String chr = "\\];[";
+            const String chr = Appdata.strseprator;
             String blockdata, tmp;
             int i;
             String boneslots = "0";
@@ -419,7 +419,7 @@ namespace KTOI
             }
 
             allpoints = "[";
-            String chr = "\\];[";
+            String chr = Appdata.strseprator;
             foreach (SkeletonPoint pnt in recpoints)
             {
                 allpoints += Convert.ToString(pnt.X) + chr

@@ -156,27 +156,25 @@ namespace KTOI
         public static string sepratestring(string data, int dataid)
         {
             // Strings shorter than one separator hold no fields and give an empty result.
-            if (data.Length < "\\];[".Length)
+            if (data.Length < Appdata.strseprator.Length)
             {
                 return "";
             }
 
             int i, indx1, indx2;
-            string curdata;
-            curdata = data;
 
             indx1=0;
             // Skips dataid separators; each step leaves indx1 on the last separator character, the
             // one just before the field.
             for (i = 0; i < dataid; i++)
             {
-                indx1 = curdata.IndexOf("\\];[", indx1);
+                indx1 = data.IndexOf(Appdata.strseprator, indx1);
                 // A separator at index 0 is treated like no separator, so the loop stops there.
                 if (indx1 < 1)
                 {
                     break;
                 }
-                indx1 = indx1 + "\\];[".Length - 1;
+                indx1 = indx1 + Appdata.strseprator.Length - 1;
             }
             // Asking for more fields than there are gives an empty string.
             if (i < dataid)
@@ -184,19 +182,19 @@ namespace KTOI
                 return "";
             }
 
-            indx2=curdata.IndexOf("\\];[", indx1);
+            indx2=data.IndexOf(Appdata.strseprator, indx1);
 
             // The last field has no following separator and ends one character before the end,
             // which drops the trailing wrapper character.
             if (indx2 < 1)
             {
-                indx2 = curdata.Length - 1;
+                indx2 = data.Length - 1;
             }
 
             // For dataid 0 this skips the leading wrapper character at index 0.
             indx1 = indx1 + 1;
 
-            return curdata.Substring(indx1, indx2 - indx1);
+            return data.Substring(indx1, indx2 - indx1);
             
         }
 
@@ -204,36 +202,34 @@ namespace KTOI
         public static string replacestring(string data, string  replacestr, int dataid)
         {
             int i, indx1, indx2;
-            string curdata;
-            curdata = data;
 
             indx1 = 0;
             for (i = 0; i < dataid; i++)
             {
-                indx1 = curdata.IndexOf("\\];[", indx1);
+                indx1 = data.IndexOf(Appdata.strseprator, indx1);
                 if (indx1 < 1)
                 {
                     break;
                 }
-                indx1 = indx1 + "\\];[".Length - 1;
+                indx1 = indx1 + Appdata.strseprator.Length - 1;
             }
             if (i < dataid)
             {
                 return "";
             }
 
-            indx2 = curdata.IndexOf("\\];[", indx1);
+            indx2 = data.IndexOf(Appdata.strseprator, indx1);
 
             if (indx2 < 1)
             {
-                indx2 = curdata.Length - 1;
+                indx2 = data.Length - 1;
             }
 
             indx1 = indx1 + 1;
 
             // The tail starts at the next separator, or at the final wrapper character for the
             // last field.
-            return curdata.Substring(0,indx1) + replacestr + curdata.Substring(indx2, data.Length - indx2);
+            return data.Substring(0,indx1) + replacestr + data.Substring(indx2, data.Length - indx2);
             
         }
 
@@ -241,18 +237,16 @@ namespace KTOI
         public static string insertstring(string data, string insertstr, int dataid)
         {
             int i, indx1;
-            string curdata;
-            curdata = data;
 
             indx1 = 0;
             for (i = 0; i < dataid; i++)
             {
-                indx1 = curdata.IndexOf("\\];[", indx1);
+                indx1 = data.IndexOf(Appdata.strseprator, indx1);
                 if (indx1 < 1)
                 {
                     break;
                 }
-                indx1 = indx1 + "\\];[".Length - 1;
+                indx1 = indx1 + Appdata.strseprator.Length - 1;
             }
             if (i < dataid)
             {
@@ -261,7 +255,7 @@ namespace KTOI
 
             indx1 = indx1 + 1;
 
-            return curdata.Substring(0, indx1) + insertstr + curdata.Substring(indx1, data.Length - indx1);
+            return data.Substring(0, indx1) + insertstr + data.Substring(indx1, data.Length - indx1);
 
         }
 
@@ -270,18 +264,16 @@ namespace KTOI
         public static string removestring(string data, int dataid, int nofstr)
         {
             int i, indx1, indx3;
-            string curdata;
-            curdata = data;
 
             indx1 = 0;
             for (i = 0; i < dataid; i++)
             {
-                indx1 = curdata.IndexOf("\\];[", indx1);
+                indx1 = data.IndexOf(Appdata.strseprator, indx1);
                 if (indx1 < 1)
                 {
                     break;
                 }
-                indx1 = indx1 + "\\];[".Length - 1;
+                indx1 = indx1 + Appdata.strseprator.Length - 1;
             }
             if (i < dataid)
             {
@@ -295,12 +287,12 @@ namespace KTOI
             // empty string.
             for (i = dataid; i < dataid+nofstr; i++)
             {
-                indx1 = curdata.IndexOf("\\];[", indx1);
+                indx1 = data.IndexOf(Appdata.strseprator, indx1);
                 if (indx1 < 1)
                 {
                     break;
                 }
-                indx1 = indx1 + "\\];[".Length - 1;
+                indx1 = indx1 + Appdata.strseprator.Length - 1;
             }
             if (i < dataid+nofstr)
             {
@@ -308,7 +300,7 @@ namespace KTOI
             }
 
             // The kept tail starts at the first field after the removed ones.
-            return curdata.Substring(0, indx3) + curdata.Substring(indx1 + 1);
+            return data.Substring(0, indx3) + data.Substring(indx1 + 1);
 
         }
 
