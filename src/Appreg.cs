@@ -13,8 +13,6 @@ namespace KTOI
         public enum specialacts { startsendingcommands = -101, stopsendingcommands = -102, executeapplication = -103, enablemouse = -104, disablemouse = -105, togglemouse = -106, mousewheel = -4 }
         public enum kstatus { noaction = 0, checkstart = 1, checkrepeat = 2, checkfinish = 3 }
         public enum wdir { wrup, wldown, wlup, wrdown, wfup, wbdown }
-        public enum keymodes { gk = 0, vk = 1 }
-        public enum states { configstate = Appdata.appstateini }
 
         // The margins as globals.cs gives them, so the multiplier is applied to these each time.
         private static readonly float[] boxmarginesdef = (float[])Appdata.boxmargines.Clone();

@@ -127,8 +127,8 @@ namespace KTOI
                     case 1: // absolute mapping
                         if (mousepos)
                         {
-                            mouseEvent[0].mi.dwFlags = (uint)(MouseeventfAbsolute |
-                            MouseeventfMove);
+                            mouseEvent[0].mi.dwFlags = MouseeventfAbsolute |
+                            MouseeventfMove;
 
                             // Absolute input uses 0..65535 across the screen, so adding 32767 puts
                             // the area centre at mid screen. Y is negated because screen Y grows
@@ -159,7 +159,7 @@ namespace KTOI
                             // Dead zone: an axis moves only when its offset scaled by buttonmul
                             // goes beyond half of zeroarearad. Each axis is checked on its own, so
                             // one can move while the other stays still.
-                            temparead = (int)(Appdata.zeroarearad / 2);
+                            temparead = Appdata.zeroarearad / 2;
 
                             mouseEvent[0].mi.dx = 0;
                             mouseEvent[0].mi.dy = 0;
@@ -230,8 +230,8 @@ namespace KTOI
                                             // Movement is slowed to a third while the pointer is
                                             // over a control of the other form, which gives finer
                                             // aim there.
-                                            mouseEvent[0].mi.dx /= 3;
-                                            mouseEvent[0].mi.dy /= 3;
+                                            mouseEvent[0].mi.dx /= Appdata.ctrltrmousemovediv;
+                                            mouseEvent[0].mi.dy /= Appdata.ctrltrmousemovediv;
                                         }
                                         windowsapi.SendInput(1, mouseEvent, Marshal.SizeOf(mouseEvent[0]));
                                     }
@@ -405,14 +405,14 @@ namespace KTOI
                                 switch (analyzemode)
                                 {
 
-                                    case 2:
+                                    case Appdata.analmodesendmsg:
 
                                         if (mousehandselected) movemouse(skel);
                                         checkforactions(skel);
                                         performactions();
                                         break;
 
-                                    case 1:
+                                    case Appdata.analmodektoi:
 
                                         if (startsendcmdid >= 0)
                                         {
@@ -421,17 +421,17 @@ namespace KTOI
                                         }
                                         break;
 
-                                    case 3:
+                                    case Appdata.analmodegetfix:
 
                                         getfixposition(skel);
                                         break;
 
-                                    case 4:
+                                    case Appdata.analmodegetplsize:
 
                                         getplayersize(skel);
                                         break;
 
-                                    case 5:
+                                    case Appdata.analmoderecord:
 
                                         recordnewaction(skel);
                                         break;
@@ -457,7 +457,7 @@ namespace KTOI
 
             // The state is set before saving, and the sensor is stopped first so no frame handler
             // changes input while settings are written.
-            Appdata.appstate = 4;
+            Appdata.appstate = Appdata.appstateterminating;
             uninitializesensor();
 
             saveprofile(CBprofile.SelectedIndex); // save application settings in profile
@@ -503,9 +503,9 @@ namespace KTOI
         {
             string temp;
 
-            // No profile saves happen in app state 1. The first call after saveprf has been
+            // No profile saves happen in appstateini. The first call after saveprf has been
             // cleared only re-arms it and skips that save.
-            if (Appdata.appstate == 1) return false;
+            if (Appdata.appstate == Appdata.appstateini) return false;
             if (!saveprf) { saveprf = true; return false; }
             if (prfindex == -1)
             {
@@ -780,12 +780,12 @@ namespace KTOI
             // left unchanged. The minimum size is 21 pixels.
             if (e.Button == MouseButtons.Left)
             {
-                if (left > 0 && width > 20 && left + width < Panareaxy.Width)
+                if (left > 0 && width > Appdata.minboxsize && left + width < Panareaxy.Width)
                 {
                     Panxy.Left = left;
                     Panxy.Width = width;
                 }
-                if (top > 0 && height > 20 && top + height < Panareaxy.Height)
+                if (top > 0 && height > Appdata.minboxsize && top + height < Panareaxy.Height)
                 {
                     Panxy.Top = top;
                     Panxy.Height = height;
@@ -920,12 +920,12 @@ namespace KTOI
 
             if (e.Button == MouseButtons.Left)
             {
-                if (left > 0 && width > 20 && left + width < Panareayz.Width)
+                if (left > 0 && width > Appdata.minboxsize && left + width < Panareayz.Width)
                 {
                     Panyz.Left = left;
                     Panyz.Width = width;
                 }
-                if (top > 0 && height > 20 && top + height < Panareayz.Height)
+                if (top > 0 && height > Appdata.minboxsize && top + height < Panareayz.Height)
                 {
                     Panyz.Top = top;
                     Panyz.Height = height;
@@ -996,11 +996,11 @@ namespace KTOI
                 top = Panxy.Top;
                 height = Panxy.Height + linesToMove;
 
-                if (left > 0 && width > 20 && left + width < Panareaxy.Width)
+                if (left > 0 && width > Appdata.minboxsize && left + width < Panareaxy.Width)
                 {
                     Panxy.Width = width;
                 }
-                if (top > 0 && height > 20 && top + height < Panareaxy.Height)
+                if (top > 0 && height > Appdata.minboxsize && top + height < Panareaxy.Height)
                 {
                     Panxy.Height = height;
 
@@ -1022,11 +1022,11 @@ namespace KTOI
                 top = Panyz.Top;
                 height = Panyz.Height + linesToMove;
 
-                if (left > 0 && width > 20 && left + width < Panareayz.Width)
+                if (left > 0 && width > Appdata.minboxsize && left + width < Panareayz.Width)
                 {
                     Panyz.Width = width;
                 }
-                if (top > 0 && height > 20 && top + height < Panareayz.Height)
+                if (top > 0 && height > Appdata.minboxsize && top + height < Panareayz.Height)
                 {
                     Panyz.Height = height;
 
@@ -1045,7 +1045,7 @@ namespace KTOI
          
             if (cliktimercnt.Count > 0)
             {
-                if (Appdata.keymode == 0)
+                if (Appdata.keymode == Appdata.keymodegame)
                 {
                     for (i = 0; i < cliktimercnt.Count; i++)
                     {
@@ -1082,7 +1082,7 @@ namespace KTOI
                         }
                     }
                 }
-                else if (Appdata.keymode == 1)
+                else if (Appdata.keymode == Appdata.keymodenormal)
                 {
                     for (i = 0; i < cliktimercnt.Count; i++)
                     {

@@ -10,13 +10,13 @@ namespace KTOI
     {
         /// <summary>
         /// Copies the area editor panels back into the selected area. Returns false without writing
-        /// during initialization (appstate 1) and on the first call after savearea was cleared.
+        /// during initialization (appstateini) and on the first call after savearea was cleared.
         /// That first call happens when the selection changes, so the old panels aren't saved into
         /// the newly loaded area.
         /// </summary>
         private bool saveareacontrols()
         {
-            if (Appdata.appstate == 1) return false;
+            if (Appdata.appstate == Appdata.appstateini) return false;
             if (!savearea)
             {
                 savearea = true;
@@ -149,7 +149,7 @@ namespace KTOI
         {
             int btn, i;
             // Area data begins at field 63, after the general settings written by getcontrolsinfo.
-            btn = 63;
+            btn = profilemgr.areactstartid;
             for (i = 0; i < Appdata.areas.Count(); i++)
             {
                 // If one value fails to parse, the whole area falls back to defaults. The catch
@@ -386,7 +386,7 @@ namespace KTOI
             CBkeya.Items.Clear();
             switch (mode)
             {
-                case 0:
+                case Appdata.keymodegame:
                     CBkeya.Items.AddRange(Appdata.gknames);
                     CBalta.Hide();
                     CBctrla.Hide();
@@ -394,7 +394,7 @@ namespace KTOI
                     Labtypekeya.Hide();
                     TBcodea.Hide();
                     break;
-                case 1:
+                case Appdata.keymodenormal:
                     CBkeya.Items.AddRange(Appdata.vknames);
                     CBalta.Show();
                     CBctrla.Show();
@@ -415,7 +415,7 @@ namespace KTOI
             int i, s;
             switch (Appdata.keymode)
             {
-                case 0:
+                case Appdata.keymodegame:
                     // Codes below -100 are special actions and run even in test mode. Codes -1 to
                     // -4 are mouse buttons and the wheel.
                     if (keycode < -100)
@@ -448,7 +448,7 @@ namespace KTOI
                             name = Appdata.gknames[i];
                     }
                     break;
-                case 1:
+                case Appdata.keymodenormal:
                     if (keycode < -100)
                         performspecialaction(keycode);
                     else if (keycode < 0)
@@ -489,11 +489,11 @@ namespace KTOI
                     if (alt) name = name + " + ALT";
                     switch (mode)
                     {
-                        case 1: name = name + " Cliked";
+                        case Appdata.keymodeclick: name = name + " Cliked";
                             break;
-                        case 2: name = name + " Pressed";
+                        case Appdata.keymodedown: name = name + " Pressed";
                             break;
-                        case 3: name = name + " Released";
+                        case Appdata.keymodeup: name = name + " Released";
                             break;
                     }
                 }
@@ -520,40 +520,39 @@ namespace KTOI
             input[1].ki.wScan = 0;
             switch (Appdata.keymode)
             {
-                case 0:
+                case Appdata.keymodegame:
                     if( keycode < -100)
                         performspecialaction(keycode);
                     else if (keycode < 0)
                     {
                         sendmousemsg(keycode, false, false, false, mode);
                     }
-                    else if (mode == 2)
+                    else if (mode == Appdata.keymodedown)
                     {
                         if (keycode > 0)
                         {
-                            // 0x0008 is KEYEVENTF_SCANCODE, so in mode 0 the keycode is sent as a
-                            // scan code. 0x000A adds KEYEVENTF_KEYUP.
-                            input[0].ki.dwFlags = 0x0008;
+                            // In game mode the keycode is sent as a scan code.
+                            input[0].ki.dwFlags = KeyeventfScancode;
                             input[0].ki.wScan = (UInt16)keycode;
                             windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                         }
                     }
-                    else if (mode == 3)
+                    else if (mode == Appdata.keymodeup)
                     {
                         if (keycode > 0)
                         {
-                            input[0].ki.dwFlags = 0x0008;
+                            input[0].ki.dwFlags = KeyeventfScancode;
                             input[0].ki.wScan = (UInt16)keycode;
-                            input[1].ki.dwFlags = 0x000A;
+                            input[1].ki.dwFlags = KeyeventfScancode | KeyeventfKeyup;
                             input[1].ki.wScan = (UInt16)keycode;
                             windowsapi.SendInput(2, input, Marshal.SizeOf(input[0]));
                         }
                     }
-                    else if (mode == 1)
+                    else if (mode == Appdata.keymodeclick)
                     {
                         if (keycode > 0)
                         {
-                            input[0].ki.dwFlags = 0x0008;
+                            input[0].ki.dwFlags = KeyeventfScancode;
                             input[0].ki.wScan = (UInt16)keycode;
                             windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                             // A click sends only the down event here. The time-limit state is
@@ -562,7 +561,7 @@ namespace KTOI
                         }
                     }
                     break;
-                case 1:
+                case Appdata.keymodenormal:
                     if (keycode < -100)
                         performspecialaction(keycode);
                     else if (keycode < 0)
@@ -581,7 +580,7 @@ namespace KTOI
             input[0].ki.dwFlags = 0;
             // Modifiers go down before the key. On release, the key goes up first and then the
             // modifiers.
-            if ((mode == 1) || (mode == 2))
+            if ((mode == Appdata.keymodeclick) || (mode == Appdata.keymodedown))
             {
                 if (shif)
                 {
@@ -605,12 +604,12 @@ namespace KTOI
                 }
                 addtimelimitstate(Appdata.keytaptime);
             }
-            else if (mode == 3)
+            else if (mode == Appdata.keymodeup)
             {
                 if (keycode > 0)
                 {
                     input[0].ki.wVk = (UInt16)keycode;
-                    input[0].ki.dwFlags = 0x0002;
+                    input[0].ki.dwFlags = KeyeventfKeyup;
                     windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                 }
                 if (shif)
@@ -639,7 +638,7 @@ namespace KTOI
             input[0].ki.time = 0;
             input[0].ki.wScan = 0;
             input[0].ki.dwFlags = 0;
-            if ((mode == 1) || (mode == 2))
+            if ((mode == Appdata.keymodeclick) || (mode == Appdata.keymodedown))
             {
                 bool sent = true;
                 if (shif)
@@ -657,23 +656,23 @@ namespace KTOI
                     input[0].ki.wVk = 0x12;
                     windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                 }
-                // Switches the same INPUT to mouse type. 0x0001 (MOUSEEVENTF_MOVE) with dx and dy
-                // at 0 goes with each button flag; dx is cleared of the modifier's wVk.
+                // Switches the same INPUT to mouse type. MouseeventfMove with dx and dy at 0 goes
+                // with each button flag; dx is cleared of the modifier's wVk.
                 input[0].type = 0;
                 input[0].mi.dx = 0;
                 switch (keycode)
                 {
                     case -1:
-                        input[0].mi.dwFlags = 0x0001 | 0x0002;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0002;
                         break;
                     case -2:
-                        input[0].mi.dwFlags = 0x0001 | 0x0008;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0008;
                         break;
                     case -3:
-                        input[0].mi.dwFlags = 0x0001 | 0x0020;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0020;
                         break;
                     case -4:
-                        input[0].mi.dwFlags = 0x0001 | 0x0800;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0800;
                         int d = getmousewheeldata();
                         if (d != 0)
                             input[0].mi.mouseData = (uint)(d * 120);
@@ -684,19 +683,19 @@ namespace KTOI
                 if (sent)
                     windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
             }
-            if ((mode == 1) || (mode == 3))
+            if ((mode == Appdata.keymodeclick) || (mode == Appdata.keymodeup))
             {
                 input[0].type = 0;
                 switch (keycode)
                 {
                     case -1:
-                        input[0].mi.dwFlags = 0x0001 | 0x0004;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0004;
                         break;
                     case -2:
-                        input[0].mi.dwFlags = 0x0001 | 0x0010;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0010;
                         break;
                     case -3:
-                        input[0].mi.dwFlags = 0x0001 | 0x0040;
+                        input[0].mi.dwFlags = MouseeventfMove | 0x0040;
                         break;
                 }
                 // The wheel has no button to release; its steps go out with the press above.
@@ -704,7 +703,7 @@ namespace KTOI
                     windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                 // Switches back to the keyboard type to release the modifiers as key-up events.
                 input[0].type = 1;
-                input[0].ki.dwFlags = 0x0002;
+                input[0].ki.dwFlags = KeyeventfKeyup;
                 if (shif)
                 {
                     input[0].ki.wVk = 0x10;
@@ -724,9 +723,9 @@ namespace KTOI
         }
         private unsafe void startsimulation()
         {
-            // appstate 3 marks startup in progress and is set to 2 when it finishes. DoEvents lets
+            // appstatestartsim marks startup in progress until appstaterunnig is set. DoEvents lets
             // the status text repaint before the sensor starts, which can block.
-            Appdata.appstate = 3;
+            Appdata.appstate = Appdata.appstatestartsim;
             saveprofile(CBprofile.SelectedIndex);
             TBCmain.Enabled = false;
             labels.Text = "Starting Kinect Sensor.";
@@ -746,30 +745,30 @@ namespace KTOI
                 if (TBCmain.SelectedTab == TBrecord)
                 {
                     if (CBtest.Checked) CBtest.Checked = false;
-                    analyzemode = 5;
+                    analyzemode = Appdata.analmoderecord;
                     recordstate = 0;
                 }
                 else if (startsendcmdid >= 0)
                 {
-                    analyzemode = 1;
+                    analyzemode = Appdata.analmodektoi;
                     labels.Text = "Waiting for start command.";
                 }
                 else if (CBgetplsize.Checked)
                 {
-                    analyzemode = 4;
+                    analyzemode = Appdata.analmodegetplsize;
                 }
                 else if (getfixpos)
                 {
-                    analyzemode = 3;
+                    analyzemode = Appdata.analmodegetfix;
                 }
                 else
                 {
-                    analyzemode = 2;
+                    analyzemode = Appdata.analmodesendmsg;
                 }
                 setmouseprpt();
                 saveactionkey();
                 // Minimizes only in normal running, when the app was active and not in test mode.
-                if ((analyzemode == 2) && (appactivated && (!CBtest.Checked)))
+                if ((analyzemode == Appdata.analmodesendmsg) && (appactivated && (!CBtest.Checked)))
                 {
                     WindowState = FormWindowState.Minimized;
                 }
@@ -784,7 +783,7 @@ namespace KTOI
             Btnstartstop.Enabled = true;
             Labfps.Text = "";
             if (CBtest.Checked) Timerfps.Enabled = true;
-            Appdata.appstate = 2;
+            Appdata.appstate = Appdata.appstaterunnig;
         }
         private void stopsimulation()
         {
@@ -836,8 +835,8 @@ namespace KTOI
         }
         private void initializeapp()
         {
-            // appstate 1 stops saveareacontrols from writing while the controls are filled in.
-            Appdata.appstate = 1;
+            // appstateini stops saveareacontrols from writing while the controls are filled in.
+            Appdata.appstate = Appdata.appstateini;
             Program.createforms();
             loadstringcontrols();
             Labxy.MouseWheel += labxysareamousewheel;
@@ -865,7 +864,7 @@ namespace KTOI
                 showusersize(Convert.ToInt32(Appdata.regval[12]), Convert.ToInt32(Appdata.regval[13]), Convert.ToInt32(Appdata.regval[14]));
             }
             saveactkey = true;
-            Appdata.appstate = 2;
+            Appdata.appstate = Appdata.appstaterunnig;
         }
         private void setmouseprpt()
         {

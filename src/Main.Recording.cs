@@ -31,7 +31,7 @@ namespace KTOI
         private static void removefromallprofile( int index)
         {
             for (int i = 0; i < profilemgr.profiles.Count(); i++)
-                profilemgr.profiles[i] = gclass.removestring(profilemgr.profiles[i], 63 + index * 15, 15);
+                profilemgr.profiles[i] = gclass.removestring(profilemgr.profiles[i], profilemgr.areactstartid + index * profilemgr.areactfieldcount, profilemgr.areactfieldcount);
             profilemgr.saveprofilestofile();
         }
         /// <summary>
@@ -70,7 +70,7 @@ namespace KTOI
             blockdata += tmp;
 
             for (i = 0; i < profilemgr.profiles.Count(); i++)
-                profilemgr.profiles[i] = gclass.insertstring(profilemgr.profiles[i], blockdata, 63 + index * 15);
+                profilemgr.profiles[i] = gclass.insertstring(profilemgr.profiles[i], blockdata, profilemgr.areactstartid + index * profilemgr.areactfieldcount);
             profilemgr.saveprofilestofile();
         }
         /// <summary>
@@ -413,7 +413,7 @@ namespace KTOI
 
             editrecpoints();
             
-            if (recpoints.Count > 0 && recpoints.Count <5)
+            if (recpoints.Count > 0 && recpoints.Count < minrecpoints)
             {
                 MessageBox.Show("Too few points for the gesture. The gesture will not be tracked.", "KTOI"); 
             }

@@ -42,8 +42,8 @@ namespace KTOI
 
         public const int stateini = 1;
         /// <summary>
-        /// Values held in keymode. keymodenormal and keymodeclick are both 1, so the two names
-        /// cannot be told apart by value.
+        /// keymodegame and keymodenormal are the values of keymode; keymodeclick, keymodedown and
+        /// keymodeup are the modes senddevicemsg takes: click, press and release.
         /// </summary>
         public const int keymodegame = 0;
         public const int keymodenormal = 1;
