@@ -103,11 +103,6 @@ namespace KTOI
                         // A point stored for the element before is not this element's point.
                         cursurnewpos = false;
 
-                        int ctlWidth = (int)targetedControl.Current.BoundingRectangle.Width;
-                        int ctlHeight = (int)targetedControl.Current.BoundingRectangle.Height;
-                        int ctlLeft = (int)targetedControl.Current.BoundingRectangle.Left;
-                        int ctlTop = (int)targetedControl.Current.BoundingRectangle.Top;
-
                         if (cursurnewpos == false)
                         {
                             try

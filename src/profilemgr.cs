@@ -187,8 +187,6 @@ namespace KTOI
         /// <param name="fname"></param>
         public static void exportprofilestofile(string fname, List<string> prfs)
         {
-            string fnametosave = fname; 
-
             String[] towrite = new string[prfs.Count + 1];
             // Uses the same header as the main file, so an export can be read back by
             // loadprofilefromfile.
@@ -197,7 +195,7 @@ namespace KTOI
             {
                 towrite[i + 1] = prfs[i];
             }
-            File.WriteAllLines(fnametosave, towrite);
+            File.WriteAllLines(fname, towrite);
         }
     }
 }
