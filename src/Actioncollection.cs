@@ -159,7 +159,7 @@ namespace KTOI
         /// </summary>
         public static float wavehandxmin;
         public static float wavehandstep;
-        public static int wavehandtimelimitmul;
+        public static int wavehandtimelimit;
 
         private static int wavehandleftstate = 0;
         public static int wavehandlecnt = 0;
@@ -192,10 +192,10 @@ namespace KTOI
                 case 0:
                     // The Elapsed handler is attached only once, guarded by this flag. A second
                     // attachment would run the handler twice. The interval is also read only here,
-                    // so later changes to wavehandtimelimitmul have no effect on this timer.
+                    // so later changes to wavehandtimelimit have no effect on this timer.
                     if (wavehandletimerst == false)
                     {
-                        waveletimer.Interval = wavehandtimelimitmul;
+                        waveletimer.Interval = wavehandtimelimit;
                         waveletimer.Enabled = false;
                         // System.Timers.Timer raises Elapsed on a thread pool thread, not the
                         // frame thread. The handler therefore only sets a flag, and this method
@@ -308,7 +308,7 @@ namespace KTOI
                     // point.
                     if (wavehandritimerst == false)
                     {
-                        waveritimer.Interval = wavehandtimelimitmul;
+                        waveritimer.Interval = wavehandtimelimit;
                         waveritimer.Enabled = false;
                         waveritimer.Elapsed += new System.Timers.ElapsedEventHandler(waveritimerelpassed);
                         wavehandritimerst = true;

@@ -37,7 +37,7 @@ namespace KTOI
             Actioncollection.handstouchmargin = (float)Convert.ToDouble(Appdata.regval[2]);
             Actioncollection.wavehandxmin = (float)Convert.ToDouble(Appdata.regval[3]);
             Actioncollection.wavehandstep = (float)Convert.ToDouble(Appdata.regval[4]);
-            Actioncollection.wavehandtimelimitmul = (int)Convert.ToDouble(Appdata.regval[5]);
+            Actioncollection.wavehandtimelimit = (int)Convert.ToDouble(Appdata.regval[5]);
             Appdata.nottowavehand = (int)Convert.ToDouble(Appdata.regval[6]);
             Appdata.buttonmulx = (float)Convert.ToDouble(Appdata.regval[7]);
             Appdata.buttonmuly = (float)Convert.ToDouble(Appdata.regval[8]);

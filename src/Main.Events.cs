@@ -1041,7 +1041,7 @@ namespace KTOI
         private void Timerclik_Tick(object sender, EventArgs e)
         {
             int i;
-            INPUT[] event1 = new INPUT[2];
+            INPUT[] input = new INPUT[2];
          
             if (cliktimercnt.Count > 0)
             {
@@ -1056,17 +1056,17 @@ namespace KTOI
                         {
                             // Mode 0 sends press and release together as hardware scan codes,
                             // giving one tap.
-                            event1[0].type = 1; // keyboard
-                            event1[0].ki.time = 0;
-                            event1[0].ki.wScan = 0;
-                            event1[1].type = 1; // keyboard
-                            event1[1].ki.time = 0;
-                            event1[1].ki.wScan = 0;
-                            event1[0].ki.dwFlags = KeyeventfScancode;
-                            event1[0].ki.wScan = (ushort)Appdata.actkia[cliktimerid[i]].code;
-                            event1[1].ki.dwFlags = KeyeventfScancode | KeyeventfKeyup;
-                            event1[1].ki.wScan = (ushort)Appdata.actkia[cliktimerid[i]].code;
-                            windowsapi.SendInput(2, event1, Marshal.SizeOf(event1[0]));
+                            input[0].type = 1; // keyboard
+                            input[0].ki.time = 0;
+                            input[0].ki.wScan = 0;
+                            input[1].type = 1; // keyboard
+                            input[1].ki.time = 0;
+                            input[1].ki.wScan = 0;
+                            input[0].ki.dwFlags = KeyeventfScancode;
+                            input[0].ki.wScan = (ushort)Appdata.actkia[cliktimerid[i]].code;
+                            input[1].ki.dwFlags = KeyeventfScancode | KeyeventfKeyup;
+                            input[1].ki.wScan = (ushort)Appdata.actkia[cliktimerid[i]].code;
+                            windowsapi.SendInput(2, input, Marshal.SizeOf(input[0]));
 
                             cliktimercnt.RemoveAt(i);
                             cliktimerid.RemoveAt(i);
@@ -1104,13 +1104,13 @@ namespace KTOI
                             }
                             else
                             {
-                                event1[0].type = 1; // keyboard
-                                event1[0].ki.time = 0;
-                                event1[0].ki.wScan = 0;
+                                input[0].type = 1; // keyboard
+                                input[0].ki.time = 0;
+                                input[0].ki.wScan = 0;
                                 // Flags 0 mean key down by virtual-key code. Keyup is set only in
                                 // the release branch.
-                                event1[0].ki.dwFlags = 0;
-                                event1[0].ki.wVk = (ushort)Appdata.actkia[cliktimerid[i]].code;
+                                input[0].ki.dwFlags = 0;
+                                input[0].ki.wVk = (ushort)Appdata.actkia[cliktimerid[i]].code;
 
                                 // A Click releases the key and then its modifiers and removes the
                                 // entry, even when its gesture has already ended. keystatus 2
@@ -1119,25 +1119,25 @@ namespace KTOI
                                 // entry.
                                 if (Appdata.actkia[cliktimerid[i]].type == 0)
                                 {
-                                    event1[0].ki.dwFlags = KeyeventfKeyup;
-                                    windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                    input[0].ki.dwFlags = KeyeventfKeyup;
+                                    windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
 
                                     if (Appdata.actkia[cliktimerid[i]].shift)
                                     {
                                         // 0x10, 0x11 and 0x12 are the Windows virtual-key codes
                                         // for Shift, Ctrl and Alt.
-                                        event1[0].ki.wVk = 0x10;
-                                        windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                        input[0].ki.wVk = 0x10;
+                                        windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                     }
                                     if (Appdata.actkia[cliktimerid[i]].ctrl)
                                     {
-                                        event1[0].ki.wVk = 0x11;
-                                        windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                        input[0].ki.wVk = 0x11;
+                                        windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                     }
                                     if (Appdata.actkia[cliktimerid[i]].alt)
                                     {
-                                        event1[0].ki.wVk = 0x12;
-                                        windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                        input[0].ki.wVk = 0x12;
+                                        windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                     }
 
                                     cliktimerid.RemoveAt(i);
@@ -1152,22 +1152,22 @@ namespace KTOI
                                 {
                                     if (Appdata.actkia[cliktimerid[i]].shift)
                                     {
-                                        event1[0].ki.wVk = 0x10;
-                                        windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                        input[0].ki.wVk = 0x10;
+                                        windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                     }
                                     if (Appdata.actkia[cliktimerid[i]].ctrl)
                                     {
-                                        event1[0].ki.wVk = 0x11;
-                                        windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                        input[0].ki.wVk = 0x11;
+                                        windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                     }
                                     if (Appdata.actkia[cliktimerid[i]].alt)
                                     {
-                                        event1[0].ki.wVk = 0x12;
-                                        windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                        input[0].ki.wVk = 0x12;
+                                        windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                     }
 
-                                    event1[0].ki.wVk = (ushort)Appdata.actkia[cliktimerid[i]].code;
-                                    windowsapi.SendInput(1, event1, Marshal.SizeOf(event1[0]));
+                                    input[0].ki.wVk = (ushort)Appdata.actkia[cliktimerid[i]].code;
+                                    windowsapi.SendInput(1, input, Marshal.SizeOf(input[0]));
                                 }
                                 else
                                 {

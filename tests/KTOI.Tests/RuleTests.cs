@@ -165,7 +165,7 @@ namespace KTOI.Tests
 
             Actioncollection.recognizewavehandright(Hand(0), 2);
             Assert.Equal(-1, Wave(Swings(1).Take(8), 2));
-            Thread.Sleep(Actioncollection.wavehandtimelimitmul + 300);
+            Thread.Sleep(Actioncollection.wavehandtimelimit + 300);
             // The time ran out: the turn made before counts no more.
             Assert.Equal(-1, Wave(Swings(1).Skip(8).Concat(Swings(1)).Take(14), 2));
         }
