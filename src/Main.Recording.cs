@@ -185,7 +185,7 @@ namespace KTOI
             {
                 if (MessageBox.Show("Are you sure?", "KTOI", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
-                    Recactfile.deleteprofile(CBrecname.SelectedIndex);
+                    Recactfile.deleterecdata(CBrecname.SelectedIndex);
                     int recid;
                     keyinfo[] tmp_actkia;
                     Area[] tmp_areas;
@@ -279,14 +279,14 @@ namespace KTOI
         /// </summary>
         private void updaterecordedactioninfo()
         {
-            int i, j, k, ind;
+            int i, j, k, numofpoints;
             Recactinfo newrecinfo = new Recactinfo();
             SkeletonPoint pnt = new SkeletonPoint();
 
             recactinfo.Clear();
             for (i = 0; i < Recactfile.recdatainfo.Count<String>(); i++)
             {
-                ind = gclass.getvalueint(Recactfile.recdatainfo[i], 1, 0);
+                numofpoints = gclass.getvalueint(Recactfile.recdatainfo[i], 1, 0);
                 newrecinfo.x = gclass.getvaluebool(Recactfile.recdatainfo[i], 2, false);
                 newrecinfo.y = gclass.getvaluebool(Recactfile.recdatainfo[i], 3, false);
                 newrecinfo.z = gclass.getvaluebool(Recactfile.recdatainfo[i], 4, false);
@@ -308,7 +308,7 @@ namespace KTOI
                 j = 0;
                 // recdata holds three floats per point in X, Y, Z order, and field 1 of
                 // recdatainfo gives the number of points.
-                for (k = 0; k < ind; k++)
+                for (k = 0; k < numofpoints; k++)
                 {
                     pnt.X = gclass.getvaluefloat(Recactfile.recdata[i], j, 0.0f);
                     j++;
@@ -326,9 +326,9 @@ namespace KTOI
         {
             CBrecjtype.Items.Clear();
             int num;
-            foreach (JointType dis in Enum.GetValues(typeof(JointType)))
+            foreach (JointType jt in Enum.GetValues(typeof(JointType)))
             {
-                CBrecjtype.Items.Add(dis.ToString());
+                CBrecjtype.Items.Add(jt.ToString());
             }
             CBrecjtype.SelectedIndex = 0;
 
@@ -363,21 +363,21 @@ namespace KTOI
         private void editrecpoints()
         {
             int i, numofpoints;
-            int twofifth = TBrecstart.Value * 10;
-            int threefifth = TBrecend.Value * 10;
+            int startind = TBrecstart.Value * 10;
+            int endind = TBrecend.Value * 10;
             // Clamped so at least one point is kept at the start, and the end never passes the
             // list.
-            if (twofifth >= recpoints.Count)
-                twofifth = recpoints.Count - 1;
+            if (startind >= recpoints.Count)
+                startind = recpoints.Count - 1;
 
-            if (threefifth >= recpoints.Count)
-                threefifth = recpoints.Count;
+            if (endind >= recpoints.Count)
+                endind = recpoints.Count;
             
-            for (i = 0; i < twofifth; i++)
+            for (i = 0; i < startind; i++)
                 recpoints.RemoveAt(0);
 
             numofpoints = recpoints.Count;
-            for (i = threefifth - twofifth; i < numofpoints; i++)
+            for (i = endind - startind; i < numofpoints; i++)
                 recpoints.RemoveAt(recpoints.Count-1);
 
             TBrecstart.Maximum = recpoints.Count / 10;

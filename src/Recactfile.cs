@@ -115,13 +115,13 @@ namespace KTOI
         /// <summary>
         /// Delete entry in specific index
         /// </summary>
-        /// <param name="profileid"></param>
-        public static void deleteprofile(int profileid)
+        /// <param name="recid"></param>
+        public static void deleterecdata(int recid)
         {
             // Removes the same index from both lists to keep them paired. An index out of range
             // throws before anything is saved.
-            recdatainfo.RemoveAt(profileid);
-            recdata.RemoveAt(profileid);
+            recdatainfo.RemoveAt(recid);
+            recdata.RemoveAt(recid);
             saverecdatatofile();
         }
 
@@ -144,7 +144,7 @@ namespace KTOI
                     for (i = 1; i < loaded.Count(); i++)
                     {
                         // Lines are read as info and data pairs, the same layout
-                        // saveprofilestofile writes.
+                        // saverecdatatofile writes.
                         datasinfo.Add(loaded[i]);
                         i++;
                         datas.Add(loaded[i]);
@@ -161,21 +161,19 @@ namespace KTOI
         }
 
         /// <summary>
-        /// Export profile to file
+        /// Export recorded activities to file
         /// </summary>
         /// <param name="fname"></param>
-        public static void exportprofilestofile(string fname, List<string> prfs)
+        public static void exportrecdatatofile(string fname, List<string> datas)
         {
             // Writes the header followed by the given lines as they are, with no pairing applied.
-            string fnametosave = fname;
-
-            String[] towrite = new string[prfs.Count + 1];
+            String[] towrite = new string[datas.Count + 1];
             towrite[0] = recdatafieheader;
-            for (int i = 0; i < prfs.Count; i++)
+            for (int i = 0; i < datas.Count; i++)
             {
-                towrite[i+1] = prfs[i];
+                towrite[i+1] = datas[i];
             }
-            File.WriteAllLines(fnametosave, towrite);
+            File.WriteAllLines(fname, towrite);
         }
     }
 }

@@ -106,7 +106,7 @@ namespace KTOI.Tests
                 Recactfile.recdata.Clear();
                 Recactfile.savenewrecdata("[r1]", "[1]");
                 Recactfile.savenewrecdata("[r2]", "[2]");
-                Recactfile.deleteprofile(0);
+                Recactfile.deleterecdata(0);
                 Recactfile.recdatainfo.Clear();
                 Recactfile.recdata.Clear();
                 Assert.Equal(1, Recactfile.loadrecdata());
