@@ -545,17 +545,17 @@ namespace KTOI
         /// </summary>
         private void redrawrecpoints()
         {
-            int twofifth = TBrecstart.Value * 10;
-            int threefifth = TBrecend.Value * 10;
-            if (twofifth >= recpoints.Count)
-                twofifth = recpoints.Count - 1;
+            int startind = TBrecstart.Value * 10;
+            int endind = TBrecend.Value * 10;
+            if (startind >= recpoints.Count)
+                startind = recpoints.Count - 1;
 
-            if (threefifth >= recpoints.Count)
-                threefifth = recpoints.Count;
+            if (endind >= recpoints.Count)
+                endind = recpoints.Count;
 
             pbrecordxybmp = new Bitmap(PBrecordxy.Width, PBrecordxy.Height);
             pbrecordyzbmp = new Bitmap(PBrecordyz.Width, PBrecordyz.Height);
-            for (int i = twofifth+1; i < threefifth; i++)
+            for (int i = startind+1; i < endind; i++)
                 drawrecordpoint(i);
 
             PBrecordxy.Image = pbrecordxybmp;
