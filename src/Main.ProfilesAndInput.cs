@@ -147,30 +147,30 @@ namespace KTOI
         }
         private void loadactareadata(string data)
         {
-            int btn, i;
+            int dataid, i;
             // Area data begins at field 63, after the general settings written by getcontrolsinfo.
-            btn = profilemgr.areactstartid;
+            dataid = profilemgr.areactstartid;
             for (i = 0; i < Appdata.areas.Count(); i++)
             {
                 // If one value fails to parse, the whole area falls back to defaults. The catch
-                // starts again from the area's first field and advances btn by 8, so the next area
-                // is read from the right offset whichever field failed.
-                int start = btn;
+                // starts again from the area's first field and advances dataid by 8, so the next
+                // area is read from the right offset whichever field failed.
+                int start = dataid;
                 try
                 {
-                    Appdata.areas[i].p.X = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.areas[i].p.Y = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.areas[i].p.Z = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.areas[i].sx = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.areas[i].sy = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.areas[i].sz = (float)Convert.ToDouble(gclass.sepratestring(data, btn));
-                    btn++;
-                    int m = Convert.ToInt32(gclass.sepratestring(data, btn));
+                    Appdata.areas[i].p.X = (float)Convert.ToDouble(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.areas[i].p.Y = (float)Convert.ToDouble(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.areas[i].p.Z = (float)Convert.ToDouble(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.areas[i].sx = (float)Convert.ToDouble(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.areas[i].sy = (float)Convert.ToDouble(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.areas[i].sz = (float)Convert.ToDouble(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    int m = Convert.ToInt32(gclass.sepratestring(data, dataid));
                     switch (m)
                     {
                         // 1, 2 and 3 mirror the anchor choices in the area combo box: shoulder,
@@ -188,68 +188,68 @@ namespace KTOI
                             Appdata.areas[i].relatefix = true;
                             break;
                     }
-                    btn++;
-                    Appdata.areas[i].active = Convert.ToBoolean(gclass.sepratestring(data, btn));
-                    btn++;
+                    dataid++;
+                    Appdata.areas[i].active = Convert.ToBoolean(gclass.sepratestring(data, dataid));
+                    dataid++;
                 }
                 catch
                 {
-                    btn = start;
+                    dataid = start;
                     Appdata.areas[i].p.X = 0.0f;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].p.Y = 0.0f; ;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].p.Z = 0.0f;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].sx = 0.1f;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].sy = 0.1f;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].sz =0.1f;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].jtype = JointType.ShoulderCenter;
                     Appdata.areas[i].relatefix = false;
-                    btn++;
+                    dataid++;
                     Appdata.areas[i].active = false;
-                    btn++;
+                    dataid++;
                 }
                 // Key binding for area i, 7 fields. The catch keeps the same stride as the try.
-                start = btn;
+                start = dataid;
                 try {
-                    Appdata.actkia[i].code = Convert.ToInt32(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.actkia[i].shift = Convert.ToBoolean(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.actkia[i].alt = Convert.ToBoolean(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.actkia[i].ctrl = Convert.ToBoolean(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.actkia[i].status = Convert.ToInt32(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.actkia[i].type = Convert.ToInt32(gclass.sepratestring(data, btn));
-                    btn++;
-                    Appdata.actkia[i].param = gclass.sepratestring(data, btn);
-                    btn++;
+                    Appdata.actkia[i].code = Convert.ToInt32(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.actkia[i].shift = Convert.ToBoolean(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.actkia[i].alt = Convert.ToBoolean(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.actkia[i].ctrl = Convert.ToBoolean(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.actkia[i].status = Convert.ToInt32(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.actkia[i].type = Convert.ToInt32(gclass.sepratestring(data, dataid));
+                    dataid++;
+                    Appdata.actkia[i].param = gclass.sepratestring(data, dataid);
+                    dataid++;
                     // timel is runtime state and is never stored, so it is always cleared on load.
                     Appdata.actkia[i].timel = false;
                 }
                 catch
                 {
-                    btn = start;
+                    dataid = start;
                     Appdata.actkia[i].code = 0;
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].shift = false;
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].alt = false; ;
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].ctrl = false;
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].status = 0;
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].type = 0;
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].param = "";
-                    btn++;
+                    dataid++;
                     Appdata.actkia[i].timel = false;
                 }
             }
@@ -735,7 +735,7 @@ namespace KTOI
             LBtest.Items.Clear();
             Application.DoEvents();
             iniactions();
-            targetwindowhan = (IntPtr)0;
+            targetwindowhan = IntPtr.Zero;
             // The analyze mode is chosen by priority: record tab, then a start command, then
             // player-size capture, then fixed position, then normal running.
             if (Initializesensor())
@@ -810,7 +810,7 @@ namespace KTOI
         {
             switch (state)
             {
-                case 1:
+                case Appdata.stateini:
                     CBkeya.Items.AddRange(Appdata.gknames);
                     CBmousehandsel.SelectedIndex = 2;
                     CBkeya.SelectedIndex = 0;
@@ -853,15 +853,15 @@ namespace KTOI
             Appdata.areas = new Area[CBareaname.Items.Count];
             Appreg.loadsettings();
             Appreg.setvalues();
-            updatecontrols(1);
+            updatecontrols(Appdata.stateini);
             var area = Screen.PrimaryScreen.Bounds;
             Appdata.screenh = area.Height;
             Appdata.screenw = Screen.PrimaryScreen.Bounds.Width;
             iniprofiles();
-            // regval 11 to 14 hold a saved user size, applied only when the flag is "1".
-            if (Appdata.regval[11] == "1")
+            // A saved user size is applied only when its flag is "1".
+            if (Appdata.regval[(int)Appreg.regrefname.autoshow] == "1")
             {
-                showusersize(Convert.ToInt32(Appdata.regval[12]), Convert.ToInt32(Appdata.regval[13]), Convert.ToInt32(Appdata.regval[14]));
+                showusersize(Convert.ToInt32(Appdata.regval[(int)Appreg.regrefname.playersize]), Convert.ToInt32(Appdata.regval[(int)Appreg.regrefname.playershcenter]), Convert.ToInt32(Appdata.regval[(int)Appreg.regrefname.playerhipcenter]));
             }
             saveactkey = true;
             Appdata.appstate = Appdata.appstaterunnig;
