@@ -1113,9 +1113,9 @@ namespace KTOI
                                 input[0].ki.wVk = (ushort)Appdata.actkia[cliktimerid[i]].code;
 
                                 // A Click releases the key and then its modifiers and removes the
-                                // entry, even when its gesture has already ended. keystatus 2
-                                // presses the modifiers first, then the key, and keeps the entry,
-                                // so it repeats on every later tick. Other values only remove the
+                                // entry, even when its gesture has already ended. keystatus
+                                // checkrepeat presses the modifiers first, then the key, and keeps
+                                // the entry, so it repeats on every later tick. Other values only remove the
                                 // entry.
                                 if (Appdata.actkia[cliktimerid[i]].type == 0)
                                 {
@@ -1148,7 +1148,7 @@ namespace KTOI
                                         Timerclik.Enabled = false;
                                     }
                                 }
-                                else if (Appdata.actkia[cliktimerid[i]].keystatus == 2)
+                                else if (Appdata.actkia[cliktimerid[i]].keystatus == (int)Appreg.kstatus.checkrepeat)
                                 {
                                     if (Appdata.actkia[cliktimerid[i]].shift)
                                     {

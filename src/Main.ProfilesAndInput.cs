@@ -93,7 +93,7 @@ namespace KTOI
                 Appdata.actkia[i].shift = false;
                 Appdata.actkia[i].alt = false;
                 Appdata.actkia[i].ctrl = false;
-                Appdata.actkia[i].status = 0;
+                Appdata.actkia[i].status = (int)Appreg.kstatus.noaction;
                 Appdata.actkia[i].type = 0;
                 Appdata.actkia[i].param = "";
                 Appdata.actkia[i].timel = false;
@@ -244,7 +244,7 @@ namespace KTOI
                     dataid++;
                     Appdata.actkia[i].ctrl = false;
                     dataid++;
-                    Appdata.actkia[i].status = 0;
+                    Appdata.actkia[i].status = (int)Appreg.kstatus.noaction;
                     dataid++;
                     Appdata.actkia[i].type = 0;
                     dataid++;
