@@ -103,21 +103,18 @@ namespace KTOI
                         // A point stored for the element before is not this element's point.
                         cursurnewpos = false;
 
-                        if (cursurnewpos == false)
+                        try
                         {
-                            try
-                            {
-                                // GetClickablePoint can throw for some elements; then no new point
-                                // is stored and lastae still marks the element as seen.
-                                curpx = (int)targetedControl.GetClickablePoint().X;
-                                curpy = (int)targetedControl.GetClickablePoint().Y;
+                            // GetClickablePoint can throw for some elements; then no new point
+                            // is stored and lastae still marks the element as seen.
+                            curpx = (int)targetedControl.GetClickablePoint().X;
+                            curpy = (int)targetedControl.GetClickablePoint().Y;
 
-                                cursurnewpos = true;
-                                mouseisinctrl = true;
-                            }
-                            catch // sometimes controls would cause a problem
-                            {
-                            }
+                            cursurnewpos = true;
+                            mouseisinctrl = true;
+                        }
+                        catch // sometimes controls would cause a problem
+                        {
                         }
                     }
                     else
