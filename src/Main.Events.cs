@@ -1115,8 +1115,8 @@ namespace KTOI
                                 // A Click releases the key and then its modifiers and removes the
                                 // entry, even when its gesture has already ended. keystatus
                                 // checkrepeat presses the modifiers first, then the key, and keeps
-                                // the entry, so it repeats on every later tick. Other values only remove the
-                                // entry.
+                                // the entry, so it repeats on every later tick. Other values only
+                                // remove the entry.
                                 if (Appdata.actkia[cliktimerid[i]].type == 0)
                                 {
                                     input[0].ki.dwFlags = KeyeventfKeyup;
